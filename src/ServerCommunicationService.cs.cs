@@ -56,6 +56,8 @@ namespace JalroVo
                 Stream dataStream = requestResponse.GetResponseStream();
                 StreamReader reader = new System.IO.StreamReader(requestResponse.GetResponseStream());
                 string returnValue = reader.ReadToEnd();
+                reader.Close();
+                requestResponse.Close();
                 return returnValue;
             }
             catch(Exception e)
@@ -65,19 +67,26 @@ namespace JalroVo
         }
 
         /// <summary>
-        /// Gibt die Größe einer Datei auf dem Server als Integerzurück
+        /// Gibt die Größe einer Datei auf dem Server als Integerzurück, 0 wenn sie nicht abgefragt werden kann
         /// </summary>
         /// <param name="softwareName"></param>
         /// <returns></returns>
         private static int getFileSize(string softwareName)
         {
-            WebRequest request = WebRequest.Create(Constants.mediaServerUrl + "/software/" + softwareName + "/size");
-            WebResponse requestResponse = request.GetResponse();
-            StreamReader reader = new StreamReader(requestResponse.GetResponseStream());
-            int returnValue = int.Parse(reader.ReadToEnd());
-            requestResponse.Close();
-            reader.Close();
-            return returnValue;
+            try
+            {
+                WebRequest request = WebRequest.Create(Constants.mediaServerUrl + "software/" + softwareName + "/size");
+                WebResponse requestResponse = request.GetResponse();
+                StreamReader reader = new StreamReader(requestResponse.GetResponseStream());
+                int returnValue = int.Parse(reader.ReadToEnd());
+                requestResponse.Close();
+                reader.Close();
+                return returnValue;
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
         }
 
         /// <summary>
