@@ -17,7 +17,7 @@ namespace JalroVo
         /// <returns></returns>
         public static bool IsPen(string driveName)
         {
-            if (System.IO.File.Exists(driveName + Constants.configDirectory + Constants.settingsFileName))
+            if (File.Exists(driveName + Constants.configDirectory + Constants.settingsFileName))
             {
                 penDrive = new DriveInfo(driveName);
                 Constants.penDriveName = penDrive.Name;

@@ -53,8 +53,7 @@ namespace JalroVo
             {
                 WebRequest request = WebRequest.Create(Constants.mediaServerUrl + "software/" + softwareName + "/version/");
                 WebResponse requestResponse = request.GetResponse();
-                Stream dataStream = requestResponse.GetResponseStream();
-                StreamReader reader = new System.IO.StreamReader(requestResponse.GetResponseStream());
+                StreamReader reader = new StreamReader(requestResponse.GetResponseStream());
                 string returnValue = reader.ReadToEnd();
                 reader.Close();
                 requestResponse.Close();
@@ -111,9 +110,8 @@ namespace JalroVo
         /// <param name="e"></param>
         private static void ProgressChangedWindows(object sender, DownloadProgressChangedEventArgs e)
         {
-            long progressInPercent = e.BytesReceived;
-            IsoProgressText.Text = progressInPercent.ToString() + " Bytes von " + isoFileSize.ToString() + " Bytes";
-            Console.WriteLine("ISO: " + progressInPercent.ToString());
+            IsoProgressText.Text = e.BytesReceived.ToString() + " Bytes von " + isoFileSize.ToString() + " Bytes";
+            Console.WriteLine("ISO: " + e.BytesReceived.ToString());
         }
 
         /// <summary>
@@ -160,8 +158,7 @@ namespace JalroVo
         /// <param name="e"></param>
         private static void ProgressChangedFirmware(object sender, DownloadProgressChangedEventArgs e)
         {
-            long progressInPercent = e.BytesReceived;
-            FirmwareProgressText.Text = progressInPercent.ToString() + " Bytes von " + firmwareFileSize.ToString() + " Bytes";
+            FirmwareProgressText.Text = e.BytesReceived.ToString() + " Bytes von " + firmwareFileSize.ToString() + " Bytes";
         }
 
         /// <summary>
